@@ -3,6 +3,7 @@ using System.Security;
 using System.Security.Principal;
 using System.Diagnostics;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace ExecAs
 {
@@ -35,9 +36,16 @@ namespace ExecAs
                 myStart.Arguments = " ";
 
                 // Arguments after the program are appended one by one, each after a space. For
-                // example, the extra arguments a and b give "  a b".
+                // example, the extra arguments a and b give "  a b". An argument that is empty or
+                // holds a space or quote is put in quotes, with backslashes before a quote doubled
+                // and each quote escaped, so that the program receives it whole.
                 for (int i = 4; i <= My.MyProject.Application.CommandLineArgs.Count - 1; i++)
-                    myStart.Arguments = myStart.Arguments + " " + My.MyProject.Application.CommandLineArgs[i];
+                {
+                    string myArgument = My.MyProject.Application.CommandLineArgs[i];
+                    if (myArgument.Length == 0 || myArgument.Any(c => char.IsWhiteSpace(c) || c == '"'))
+                        myArgument = "\"" + Regex.Replace(Regex.Replace(myArgument, @"(\\*)""", @"$1$1\"""), @"(\\+)\z", "$1$1") + "\"";
+                    myStart.Arguments = myStart.Arguments + " " + myArgument;
+                }
 
                 myStart.WorkingDirectory = My.MyProject.Application.Info.DirectoryPath;
                 myStart.RedirectStandardInput = true;

@@ -30,6 +30,9 @@ namespace ExecAs.Tests
 
             Assert.Equal(0, exitCode);
             Assert.Equal("a b\n", output);
+
+            // An argument with a space, such as a path, reaches the program whole.
+            Assert.Equal((0, "[/tmp/my files][c]"), Run("user", "password", "domain", "/usr/bin/printf", "[%s]", "/tmp/my files", "c"));
         }
 
         [Fact]
