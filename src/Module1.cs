@@ -57,7 +57,7 @@ namespace ExecAs
                 {
                     // The password is copied one character at a time, and then sealed so no
                     // further characters can be added.
-                    foreach (char x in myPassword.ToCharArray())
+                    foreach (char x in myPassword)
                         mySecurePassword.AppendChar(x);
                     mySecurePassword.MakeReadOnly();
                     // The copy is taken inside the using block because the original SecureString
@@ -73,7 +73,7 @@ namespace ExecAs
                 try
                 {
                     // Create new process
-                    Process myProcess = Process.Start(myStart.FileName, myStart.Arguments, myStart.UserName, myStart.Password, myStart.Domain);
+                    Process.Start(myStart.FileName, myStart.Arguments, myStart.UserName, myStart.Password, myStart.Domain);
                 }
                 catch (Exception ex)
                 {
